@@ -1,0 +1,9 @@
+namespace Elravan.Auth
+{
+    public interface ILoadingUiPresenter
+    {
+        void Show();
+        
+        void Close();
+    }
+}
