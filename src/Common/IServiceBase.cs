@@ -1,0 +1,6 @@
+namespace Elravan.Common
+{
+	public interface IServiceBase
+	{
+	}
+}

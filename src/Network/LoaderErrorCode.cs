@@ -1,0 +1,9 @@
+namespace Elravan.Network
+{
+	public enum LoaderErrorCode
+	{
+		None,
+		NoConnection,
+		BadResponse
+	}
+}

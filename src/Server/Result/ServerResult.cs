@@ -1,0 +1,7 @@
+namespace Elravan.Server.Result
+{
+	public class ServerResult
+	{
+		public ServerError Error { get; set; }
+	}
+}

@@ -1,0 +1,9 @@
+namespace Elravan.Server
+{
+	public enum ServerError
+	{
+		Ok,
+		WrongSignature,
+		WrongKey
+	}
+}

@@ -1,0 +1,8 @@
+namespace Elravan.Social
+{
+	public enum SocialPlatform
+	{
+		GooglePlay,
+		Facebook
+	}
+}
