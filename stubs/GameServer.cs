@@ -64,7 +64,7 @@ namespace Elravan.Stubs
 			if (user == null || user.AuthKey != field("authKey"))
 				return new ServerResult { Error = ServerError.WrongKey };
 			if (code == null)
-				return new LinksResult { Links = user.Links };
+				return new LinksResult { Links = new Dictionary<string, string>(user.Links) };
 			foreach (AuthData other in _users)
 				if (other.GetLink(code) == field("linkId"))
 					other.Links.Remove(code);
