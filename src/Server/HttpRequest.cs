@@ -32,7 +32,7 @@ namespace Elravan.Server
 			{
 				HttpResponseMessage response = await _client.PostAsync(ServerUrl + _method, new StringContent(JsonSerializer.Serialize(_fields)), token);
 				ErrorCode = response.IsSuccessStatusCode ? LoaderErrorCode.None : LoaderErrorCode.BadResponse;
-				if (response.IsSuccessStatusCode)
+				if (ErrorCode == LoaderErrorCode.None)
 					Parse(await response.Content.ReadAsStringAsync(token));
 			}
 			catch (Exception e)
