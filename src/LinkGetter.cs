@@ -60,8 +60,8 @@ namespace Elravan.Auth
         {
             if (_request != null)
             {
-                _request.Complete = (Action<HttpRequest>) Delegate.Remove(_request.Complete, new Action<HttpRequest>(RequestComplete));
-                _request.Error = (Action<HttpRequest>) Delegate.Remove(_request.Error, new Action<HttpRequest>(RequestError));
+                _request.Complete -= RequestComplete;
+                _request.Error -= RequestError;
                 _request.Stop();
             }
             _request = null;

@@ -62,8 +62,8 @@ namespace Elravan.Auth
         {
             if (_createLinkRequest != null)
             {
-                _createLinkRequest.Complete = (Action<HttpRequest>) Delegate.Remove(_createLinkRequest.Complete, new Action<HttpRequest>(OnRequestComplete));
-                _createLinkRequest.Error = (Action<HttpRequest>) Delegate.Remove(_createLinkRequest.Error, new Action<HttpRequest>(OnRequestError));
+                _createLinkRequest.Complete -= OnRequestComplete;
+                _createLinkRequest.Error -= OnRequestError;
             }
             _createLinkRequest = null;
         }

@@ -69,8 +69,8 @@ namespace Elravan.Auth
         {
             if (_request != null)
             {
-                _request.Complete = (Action<HttpRequest>) Delegate.Remove(_request.Complete, new Action<HttpRequest>(AuthComplete));
-                _request.Error = (Action<HttpRequest>) Delegate.Remove(_request.Error, new Action<HttpRequest>(AuthError));
+                _request.Complete -= AuthComplete;
+                _request.Error -= AuthError;
                 _request.Stop();
             }
             _request = null;
