@@ -17,7 +17,7 @@ namespace Elravan.Auth
 		{
 			if (linkCode == LinkCodes.ODIN)
 			{
-				onLinkKeyReceived((object) Md5.GetHash(linkId + "_ODIN_KEY_SALT_PLACEHOLDER"));
+				onLinkKeyReceived(Md5.GetHash(linkId + "_ODIN_KEY_SALT_PLACEHOLDER"));
 			}
 			else
 			{

@@ -16,7 +16,7 @@ namespace Elravan.Auth
 
         public override void Start()
         {
-            Tracer.Log(string.Format("AuthHandler: {0} (secondary) id = {1} connected", (object) _linkCode, (object) _linkId));
+            Tracer.Log(string.Format("AuthHandler: {0} (secondary) id = {1} connected", _linkCode, _linkId));
             _authData = _authManager.AuthData;
             string currentLink = _authData.GetLink(_linkCode);
             if (currentLink != _linkId)
