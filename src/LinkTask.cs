@@ -38,8 +38,7 @@ namespace Elravan.Auth
         {
             request.Complete -= OnRequestComplete;
             request.Error -= OnRequestError;
-            CreateLinkRequest createLinkRequest = (CreateLinkRequest) request;
-            if (createLinkRequest.Result == null)
+            if (((CreateLinkRequest) request).Result == null)
             {
                 _authData.SetLink(_linkCode, _linkId);
                 _storage.Save(_authData);
